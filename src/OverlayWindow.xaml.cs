@@ -35,12 +35,6 @@ namespace OMENOverlayLib.Views
         public void OnActivedEvent()
         {
             pin.Visibility = Visibility.Visible;
-            // A window registered while the overlay was inactive has no handle yet, and the
-            // manager can only show windows that have one.
-            if (IsVisible == false)
-            {
-                Show();
-            }
         }
 
         public void OnDeactivedEvent()

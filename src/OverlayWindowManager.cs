@@ -214,9 +214,11 @@ namespace OMENOverlayLib.Models
                         widgetPair.Value.stopwatchGA.Stop();
                         if (_pipeOverlaySelector_GA?.IsServerExist() == true)
                         {
+                            // Read here: a quick re-activation restarts the stopwatch before the task runs.
+                            long seconds = Convert.ToInt64(widgetPair.Value.stopwatchGA.Elapsed.TotalSeconds);
                             _ = Task.Run(async () =>
                             {
-                                OverlayGAArgs gAArgs_sy = new OverlayGAArgs($"OverlayWidgetScreenTime_{widgetPair.Value.Plugin.ID}", Convert.ToInt64(widgetPair.Value.stopwatchGA.Elapsed.TotalSeconds).ToString());
+                                OverlayGAArgs gAArgs_sy = new OverlayGAArgs($"OverlayWidgetScreenTime_{widgetPair.Value.Plugin.ID}", seconds.ToString());
                                 PerseusRevMsg rev_Msg_sy = new PerseusRevMsg { FuncType = (int)OverlayGA.FunctionOrderType.ShowGAInfo, SendParameter = gAArgs_sy };
                                 await _pipeOverlaySelector_GA.SendMsgAsync(rev_Msg_sy, -1).ConfigureAwait(false);
                             }).ConfigureAwait(false);
@@ -232,7 +234,12 @@ namespace OMENOverlayLib.Models
             {
                 if (widgetPair.Value.IsLocked == false)
                 {
-                    // Pinned widgets are skipped because they never left the screen.
+                    // Pinned widgets are skipped because they never left the screen. A window
+                    // registered while the overlay was inactive has no handle until it is shown.
+                    if (widgetPair.Value.IsVisible == false)
+                    {
+                        widgetPair.Value.Show();
+                    }
                     WindowHelper.ShowInactiveTopmost(new WindowInteropHelper(widgetPair.Value).Handle);
                     widgetPair.Value.stopwatchGA.Restart();
                 }
