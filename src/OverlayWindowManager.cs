@@ -190,9 +190,9 @@ namespace OMENOverlayLib.Models
                         // are rounded to a whole number, for example 90.6 s is sent as "91".
                         _ = Task.Run(async () => 
                         {
-                            OverlayGAArgs gAArgs_sy = new OverlayGAArgs($"OverlayWidgetScreenTime_{ow.Plugin.ID}", Convert.ToInt64(ow.stopwatchGA.Elapsed.TotalSeconds).ToString());
-                            PerseusRevMsg rev_Msg_sy = new PerseusRevMsg { FuncType = (int)OverlayGA.FunctionOrderType.ShowGAInfo, SendParameter = gAArgs_sy };
-                            await _pipeOverlaySelector_GA.SendMsgAsync(rev_Msg_sy, -1).ConfigureAwait(false);
+                            OverlayGAArgs gaArgs = new OverlayGAArgs($"OverlayWidgetScreenTime_{ow.Plugin.ID}", Convert.ToInt64(ow.stopwatchGA.Elapsed.TotalSeconds).ToString());
+                            PerseusRevMsg revMsg = new PerseusRevMsg { FuncType = (int)OverlayGA.FunctionOrderType.ShowGAInfo, SendParameter = gaArgs };
+                            await _pipeOverlaySelector_GA.SendMsgAsync(revMsg, -1).ConfigureAwait(false);
                         }).ConfigureAwait(false);
                     }
                 }
@@ -218,9 +218,9 @@ namespace OMENOverlayLib.Models
                             long seconds = Convert.ToInt64(widgetPair.Value.stopwatchGA.Elapsed.TotalSeconds);
                             _ = Task.Run(async () =>
                             {
-                                OverlayGAArgs gAArgs_sy = new OverlayGAArgs($"OverlayWidgetScreenTime_{widgetPair.Value.Plugin.ID}", seconds.ToString());
-                                PerseusRevMsg rev_Msg_sy = new PerseusRevMsg { FuncType = (int)OverlayGA.FunctionOrderType.ShowGAInfo, SendParameter = gAArgs_sy };
-                                await _pipeOverlaySelector_GA.SendMsgAsync(rev_Msg_sy, -1).ConfigureAwait(false);
+                                OverlayGAArgs gaArgs = new OverlayGAArgs($"OverlayWidgetScreenTime_{widgetPair.Value.Plugin.ID}", seconds.ToString());
+                                PerseusRevMsg revMsg = new PerseusRevMsg { FuncType = (int)OverlayGA.FunctionOrderType.ShowGAInfo, SendParameter = gaArgs };
+                                await _pipeOverlaySelector_GA.SendMsgAsync(revMsg, -1).ConfigureAwait(false);
                             }).ConfigureAwait(false);
                         }
                     }
