@@ -26,8 +26,8 @@ namespace OMENOverlayLib.Models
             _widgets = new Dictionary<string, OverlayWindow>();
             // Every 3 s the timer re-raises pinned widgets as topmost. It only runs while the
             // overlay is inactive: DeactiveAllWidgets starts it and ActiveAllWidgets stops it.
-            _timerPinWidggets.Interval = TimeSpan.FromMilliseconds(3000);
-            _timerPinWidggets.Tick += _timerPinWidggets_Tick;
+            _timerPinWidgets.Interval = TimeSpan.FromMilliseconds(3000);
+            _timerPinWidgets.Tick += _timerPinWidgets_Tick;
 
             if (_pipeOverlaySelector_GA == null)
             {
@@ -38,7 +38,7 @@ namespace OMENOverlayLib.Models
         }
         private PipeClient? _pipeOverlaySelector_GA = null;
 
-        private DispatcherTimer _timerPinWidggets = new DispatcherTimer();
+        private DispatcherTimer _timerPinWidgets = new DispatcherTimer();
         public event OverlayWindowClosedHandler? OverlayWindowClosed;
         public static OverlayWindowManager? Instance
         {
@@ -136,7 +136,7 @@ namespace OMENOverlayLib.Models
             }
             ShowAllWidgets();
             _isActived = true;
-            _timerPinWidggets.Stop();
+            _timerPinWidgets.Stop();
         }
 
         public void DeactiveAllWidgets()
@@ -145,9 +145,9 @@ namespace OMENOverlayLib.Models
             {
                 widgetPair.Value.OnDeactivedEvent();
             }
-            HideAllWigets();
+            HideAllWidgets();
             _isActived = false;
-            _timerPinWidggets.Start();
+            _timerPinWidgets.Start();
         }
 
         public void UpdateTransparencyAndColor(double bgTrans, double txtTrans, int txtColorR, int txtColorG, int txtColorB)
@@ -160,7 +160,7 @@ namespace OMENOverlayLib.Models
             }
         }
 
-        private void _timerPinWidggets_Tick(object? sender, EventArgs e)
+        private void _timerPinWidgets_Tick(object? sender, EventArgs e)
         {
             ShowAllPinnedWidgets();
         }
@@ -201,7 +201,7 @@ namespace OMENOverlayLib.Models
             OverlayWindowClosed?.Invoke(ow.Plugin, ow);
         }
 
-        private void HideAllWigets()
+        private void HideAllWidgets()
         {
             foreach (var widgetPair in _widgets)
             {
