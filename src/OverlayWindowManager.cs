@@ -57,7 +57,7 @@ namespace OMENOverlayLib.Models
             get => _isActived;
         }
 
-        public Window? ShowWidget(OverlayWidget? widget, double bgTrans, double txtTrans, int txT_R, int txT_G, int txT_B)
+        public Window? ShowWidget(OverlayWidget? widget, double bgTrans, double txtTrans, int txtColorR, int txtColorG, int txtColorB)
         {
             if (widget == null)
             {
@@ -73,7 +73,7 @@ namespace OMENOverlayLib.Models
             w.Closed += OnCloseWidgetEvent;
             w.OnBackgroundTransparencyChanged(bgTrans);
             w.OnTextTransparencyChanged(txtTrans);
-            w.OnTextColorChanged(txT_R, txT_G, txT_B);
+            w.OnTextColorChanged(txtColorR, txtColorG, txtColorB);
             // While inactive, the window is only registered. ShowAllWidgets shows it once the
             // overlay is activated.
             if (IsActived == true)
