@@ -4,6 +4,7 @@ using OMENOverlayLib.Views;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Interop;
@@ -192,7 +193,7 @@ namespace OMENOverlayLib.Models
                         {
                             OverlayGAArgs gaArgs = new OverlayGAArgs($"OverlayWidgetScreenTime_{ow.Plugin.ID}", Convert.ToInt64(ow.stopwatchGA.Elapsed.TotalSeconds).ToString());
                             PerseusRevMsg revMsg = new PerseusRevMsg { FuncType = (int)OverlayGA.FunctionOrderType.ShowGAInfo, SendParameter = gaArgs };
-                            await _pipeOverlaySelector_GA.SendMsgAsync(revMsg, -1).ConfigureAwait(false);
+                            await _pipeOverlaySelector_GA.SendMsgAsync(revMsg, Timeout.Infinite).ConfigureAwait(false);
                         }).ConfigureAwait(false);
                     }
                 }
@@ -220,7 +221,7 @@ namespace OMENOverlayLib.Models
                             {
                                 OverlayGAArgs gaArgs = new OverlayGAArgs($"OverlayWidgetScreenTime_{widgetPair.Value.Plugin.ID}", seconds.ToString());
                                 PerseusRevMsg revMsg = new PerseusRevMsg { FuncType = (int)OverlayGA.FunctionOrderType.ShowGAInfo, SendParameter = gaArgs };
-                                await _pipeOverlaySelector_GA.SendMsgAsync(revMsg, -1).ConfigureAwait(false);
+                                await _pipeOverlaySelector_GA.SendMsgAsync(revMsg, Timeout.Infinite).ConfigureAwait(false);
                             }).ConfigureAwait(false);
                         }
                     }
